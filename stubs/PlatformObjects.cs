@@ -83,7 +83,6 @@ namespace torneTec.PlatformObjects.RDV
         public PlatformRegisterInfoFacade(AssignmentControllerBase controller)
         {
             m_controller = controller;
-            Configuration = new Dictionary<string, object>();
         }
 
         public string SerialNumber
@@ -111,7 +110,20 @@ namespace torneTec.PlatformObjects.RDV
             get { return (InterfaceConnectionType)m_controller.Platform.GetProperty(PlatformProperty.ConnectionType, 0); }
         }
 
-        public IDictionary<string, object> Configuration { get; private set; }
+        /// <summary>
+        /// The platform's configuration: its processor name, when it has one.
+        /// </summary>
+        public IDictionary<string, object> Configuration
+        {
+            get
+            {
+                Dictionary<string, object> configuration = new Dictionary<string, object>();
+                object processorName = m_controller.Platform.GetProperty<object>(PlatformProperty.ProcessorName, null);
+                if (processorName != null)
+                    configuration["ProcessorName"] = processorName;
+                return configuration;
+            }
+        }
     }
 
     /// <summary>

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using torneTec.Devices;
+using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects;
 using torneTec.PlatformObjects;
 using torneTec.PlatformObjects.RDV;
@@ -38,6 +40,11 @@ namespace torneTec.PlatformObjects.Tests
         protected AssignmentControllerBase Controller
         {
             get { return ((AssignmentBase)m_platform.Assignment).Controller; }
+        }
+
+        protected static PlatformRegisterInfo Info()
+        {
+            return new PlatformRegisterInfo { SerialNumber = "1234", BoardName = "bench", PortAddress = 0x300, IPAddress = "127.0.0.1", ConnectionType = InterfaceConnectionType.PCI };
         }
 
         protected object BoardValue(string name)

@@ -100,13 +100,14 @@ namespace torneTec.PlatformObjects.Tests
         [Fact]
         public void Register_WritesTheBoardsRegisterPropertiesAndKeepsTheInfo()
         {
-            PlatformRegisterInfo info = new PlatformRegisterInfo { SerialNumber = "1234", BoardName = "bench", PortAddress = 0x300, IPAddress = "127.0.0.1", ConnectionType = InterfaceConnectionType.PCI };
+            PlatformRegisterInfo info = Info();
             info.Configuration["ProcessorName"] = "MPC8240";
             ((IPlatformRegister)m_platform).Register(info);
 
             Assert.Equal(new object[] { 1234, "bench", 0x300, "127.0.0.1", 1 }, RegisterValues());
             Assert.Same(info, m_platform.RegisterInfo);
             Assert.Equal(InterfaceConnectionType.PCI, m_platform.ConnectionType);
+            Assert.Equal("MPC8240", m_platform.AssignmentInfo.RegisterInfo.Configuration["ProcessorName"]);
         }
 
         [Theory]
@@ -187,7 +188,8 @@ namespace torneTec.PlatformObjects.Tests
             Assert.Equal(OnlineCalibrationBehavior.Download, settings.StartOnlineCalibrationBehavior);
             Assert.True(settings.SupportsStartOnlineCalibrationBehavior(OnlineCalibrationBehavior.Download));
             Assert.False(settings.SupportsStartOnlineCalibrationBehavior((OnlineCalibrationBehavior)7));
-            Assert.True(((IPmStartOnlineCalibrationBehaviorSettings)settings).SupportsStartOnlineCalibrationBehavior(OnlineCalibrationBehavior.Upload));
+            IPmStartOnlineCalibrationBehaviorSettings behaviors = (IPmStartOnlineCalibrationBehaviorSettings)settings;
+            Assert.Equal(new[] { true, false }, new[] { behaviors.SupportsStartOnlineCalibrationBehavior(OnlineCalibrationBehavior.Upload), behaviors.SupportsStartOnlineCalibrationBehavior((OnlineCalibrationBehavior)7) });
         }
 
         [Fact]
