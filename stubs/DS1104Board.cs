@@ -121,7 +121,7 @@ namespace torneTec.Devices
         public void ClearFlash(bool complete)
         {
             RequireConnection();
-            if (complete && LoadedFromFlash && ProcessorStatus != ProcessorState.NoApplication)
+            if (complete && LoadedFromFlash)
             {
                 SetProcessorStatus(ProcessorState.NoApplication);
                 SetProperty("LoadedApplication", "");
