@@ -71,7 +71,17 @@ namespace Example
             }
             else
             {
-                automation.LoadRealtimeApplication(args[0]);
+                try
+                {
+                    automation.LoadRealtimeApplication(args[0]);
+                }
+                catch (Exception e)
+                {
+                    // the board's refusal, shown by the host
+                    Console.Error.WriteLine("error: " + e.Message);
+                    automation.Disconnect();
+                    return 1;
+                }
                 IPmRealTimeApplication application = automation.RealTimeApplication;
                 Console.WriteLine("application: {0} ({1}), processor {2}", application.Name, application.FullPath, details.ProcessorState);
                 automation.StartMeasurement();
