@@ -35,7 +35,8 @@ namespace torneTec.PlatformObjects.Tests
         [Theory]
         [InlineData("8 TByte")]
         [InlineData("eight MByte")]
-        public void MemorySize_UnknownUnitOrNoNumber_IsCOMExceptionUnderAutomation(string text)
+        [InlineData("2 GByte")]
+        public void MemorySize_UnknownUnitNoNumberOrPastTheIntegerRange_IsCOMExceptionUnderAutomation(string text)
         {
             m_board.SetProperty("GlobalRAMSize", text);
             m_automation.Connect();

@@ -93,15 +93,15 @@ namespace torneTec.PlatformObjects
         StringComparer comp = StringComparer.OrdinalIgnoreCase;
         if (comp.Compare (ars[1], "GByte") == 0)
         {
-          result *= 1024 * 1024 * 1024;
+          result = checked (result * 1024 * 1024 * 1024);
         }
         else if (comp.Compare (ars[1], "MByte") == 0)
         {
-          result *= 1024 * 1024;
+          result = checked (result * 1024 * 1024);
         }
         else if (comp.Compare (ars[1], "KByte") == 0)
         {
-          result *= 1024;
+          result = checked (result * 1024);
         }
         else
         {
