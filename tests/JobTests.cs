@@ -171,6 +171,10 @@ namespace torneTec.PlatformObjects.Tests
             Assert.Equal(new[] { "MPC8240", "250 MHz", "33.3 MHz", "Rev. 1.4", "471108" },
                 new[] { grid.ProcessorTypeInternal, grid.ProcessorFrequencyInternal, grid.BusFrequencyInternal, grid.BoardVersionInternal, grid.SerialNumberInternal });
             Assert.Equal(ProcessorState.Started, grid.SlaveProcessorStateInternal);
+            List<string> changed = new List<string>();
+            grid.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { changed.Add(e.PropertyName); };
+            m_board.SetProperty("SlaveProcessorStatus", ProcessorState.Stopped);
+            Assert.Equal(new[] { "SlaveProcessorStateInternal" }, changed);
 
             int refreshed = 0;
             m_platform.PropertyChanged += delegate { refreshed++; };

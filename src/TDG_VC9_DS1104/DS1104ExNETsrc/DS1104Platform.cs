@@ -1103,11 +1103,6 @@ namespace torneTec.PlatformObjects
 					case "LoadedApplicationDate":
 						m_RealTimeApplication.UpdateGridProperty("BuildDateTimeInternal");
 						break;
-
-					case "SlaveProcessorStatus":
-						if(m_boardDetails != null)
-							m_boardDetails.UpdateGridProperty("SlaveProcessorStateInternal");
-						break;
 				}
 			}
 		
@@ -1118,6 +1113,8 @@ namespace torneTec.PlatformObjects
 					// Update property grid
 					OnProcessorStateChanged();
 				}	
+				else if(propertyName == "SlaveProcessorStatus")
+					m_boardDetails.UpdateGridProperty("SlaveProcessorStateInternal");
 			}
 
 			return 0;
