@@ -15,7 +15,7 @@ namespace torneTec.PlatformObjects
 
         public override bool CheckAssignmentParameter()
         {
-            long assignetModeCheck = 0;
+            long assignmentMode = 0;
             bool ret = true;
             torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib._Device deviceInterface = m_platform.PoInternalInterfaces as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib._Device;
             if (deviceInterface != null)
@@ -23,12 +23,11 @@ namespace torneTec.PlatformObjects
                 torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceAssignment iDevAssignment = deviceInterface as torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.IDeviceAssignment;
                 if (iDevAssignment != null)
                 {
-                    var portAddress = this.PortAddress;
                     string boardName = this.BoardName;
                     int serialNumber = this.SerialNumber;
 
-                    assignetModeCheck = iDevAssignment.AssignmentMode;
-                    switch (assignetModeCheck)
+                    assignmentMode = iDevAssignment.AssignmentMode;
+                    switch (assignmentMode)
                     {
                         case (long)torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib.DeviceAssignmentMode.dSDEVASSIGN_BOARD_DEFAULT:
                             break;
