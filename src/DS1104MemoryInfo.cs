@@ -7,8 +7,6 @@ using torneTec.Common.Automation;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects.Common.Resources;
 
-using torneTec.Platform;
-
 namespace torneTec.PlatformObjects
 {
   [ComVisible (true)]
@@ -50,13 +48,11 @@ namespace torneTec.PlatformObjects
         {
           STAInvoker.STACallWrapper<int> del =
             new STAInvoker.STACallWrapper<int> (() => ((IPmDS1104MemoryInfo)this).FlashEPROMSize);
-          return (int)m_STAInvoker.Call (del);
+          return m_STAInvoker.Call (del);
         }
 
-        int result;
         using (new AutomationFlag (true))
-          result = this.FlashEPROMSize;
-        return result;
+          return this.FlashEPROMSize;
       }
     }
 
@@ -74,32 +70,30 @@ namespace torneTec.PlatformObjects
         {
           STAInvoker.STACallWrapper<int> del =
             new STAInvoker.STACallWrapper<int> (() => ((IPmDS1104MemoryInfo)this).GlobalRAMSize);
-          return (int)m_STAInvoker.Call (del);
+          return m_STAInvoker.Call (del);
         }
 
-        int result;
         using (new AutomationFlag (true))
-          result = this.GlobalRAMSize;
-        return result;
+          return this.GlobalRAMSize;
       }
     }
 
     private int GetByteInterpretation (string strRep)
     {
-      string[] ars = strRep.Split (new char[] { ' ' });
+      string[] parts = strRep.Split (new char[] { ' ' });
       int result = 0;
-      if (int.TryParse (ars[0], out result))
+      if (int.TryParse (parts[0], out result))
       {
         StringComparer comp = StringComparer.OrdinalIgnoreCase;
-        if (comp.Compare (ars[1], "GByte") == 0)
+        if (comp.Compare (parts[1], "GByte") == 0)
         {
           result = checked (result * 1024 * 1024 * 1024);
         }
-        else if (comp.Compare (ars[1], "MByte") == 0)
+        else if (comp.Compare (parts[1], "MByte") == 0)
         {
           result = checked (result * 1024 * 1024);
         }
-        else if (comp.Compare (ars[1], "KByte") == 0)
+        else if (comp.Compare (parts[1], "KByte") == 0)
         {
           result = checked (result * 1024);
         }
@@ -151,7 +145,7 @@ namespace torneTec.PlatformObjects
         object obj;
         try
         {
-          bool bres = ((DeviceExtensionBase)m_device).GetDevicePropertyValue (IDS_FLASH_EPROM_SIZE, out obj);
+          bool bres = m_device.GetDevicePropertyValue (IDS_FLASH_EPROM_SIZE, out obj);
           if (bres)
           {
             if ("-" == (string)obj || "" == (string)obj)
@@ -164,7 +158,7 @@ namespace torneTec.PlatformObjects
         }
         catch (Exception ex)
         {
-          if (((DeviceExtensionBase)m_device).IsAutomated) throw ex;
+          if (m_device.IsAutomated) throw ex;
           obj = IDS_DEFAULT_VALUE;
         }
 
@@ -185,7 +179,7 @@ namespace torneTec.PlatformObjects
         Object obj;
         try
         {
-          bool bres = ((DeviceExtensionBase)m_device).GetDevicePropertyValue (IDS_GLOBAL_RAM_SIZE, out obj);
+          bool bres = m_device.GetDevicePropertyValue (IDS_GLOBAL_RAM_SIZE, out obj);
           if (bres)
           {
             if ("-" == (string)obj || "" == (string)obj)
@@ -198,7 +192,7 @@ namespace torneTec.PlatformObjects
         }
         catch (Exception ex)
         {
-          if (((DeviceExtensionBase)m_device).IsAutomated) throw ex;
+          if (m_device.IsAutomated) throw ex;
           obj = IDS_DEFAULT_VALUE;
         }
         return (string)obj;
@@ -212,7 +206,7 @@ namespace torneTec.PlatformObjects
     {
       get
       {
-        if (((DeviceExtensionBase)m_device).ConnectionState == ConnectionState.Disconnected)
+        if (m_device.ConnectionState == ConnectionState.Disconnected)
         {
           throw new COMException (CommonResources.IDS_EXCEPT_PROP_NOT_READABLE_WHILE_DISCONNECTED);
         }
@@ -235,7 +229,7 @@ namespace torneTec.PlatformObjects
     {
       get
       {
-        if (((DeviceExtensionBase)m_device).ConnectionState == ConnectionState.Disconnected)
+        if (m_device.ConnectionState == ConnectionState.Disconnected)
         {
           throw new COMException (CommonResources.IDS_EXCEPT_PROP_NOT_READABLE_WHILE_DISCONNECTED);
         }

@@ -1254,7 +1254,7 @@ namespace torneTec.PlatformObjects
 			{
 				SetDevicePropertyValue("RegisterSerialNumber", 0);
 				SetDevicePropertyValue("RegisterBoardName", String.Empty);
-				SetDevicePropertyValue("RegisterPortAddress", (int)0);
+				SetDevicePropertyValue("RegisterPortAddress", 0);
 				SetDevicePropertyValue("RegisterIPAddress", String.Empty);
 				SetDevicePropertyValue("RegisterConnectionType", 0);
 			}
